@@ -78,7 +78,7 @@ public class CameraBuild : MonoBehaviour
         myCor = StartCoroutine(CorMovePref());
     }
 
-    public void SetZoom(float distance, bool smaller)
+    public void SetZoom(float distance, bool smaller = false)
     {
         if (myCorZoom != null)
         {

@@ -12,6 +12,7 @@ public class TimeCapsule : MonoBehaviour {
         ball = BallMech.ball;
         pm = PowerManager.powerM;
         myColl = GetComponent<Collider>();
+        SubscribeMe();
     }
 
     private void OnTriggerEnter(Collider other) {

@@ -38,10 +38,9 @@ public class TranslateObs : BaseObs {
 		lerped = 0;
 		while(lerped < 1){
 			if (pauzePowerIsGoing == false) {
-				// Both directions advance by speedDown, so speedUp is not read here; at speedDown
-				// 2 a leg takes about 2 seconds, and lerped stops growing while the pause power is
-				// on.
-				lerped += Time.deltaTime * (1 / speedDown);
+				// At speedUp 1 a leg takes about 1 second; lerped stops growing while the pause
+				// power is on.
+				lerped += Time.deltaTime * (1 / speedUp);
 			}
 			myObsTr.position = Vector3.Lerp (stationOnePos, stationTwoPos, lerped);
 			yield return null;
