@@ -1,0 +1,68 @@
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.Monetization;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Each test starts the game afresh through the host, with its own save folder, and reads what the
+/// game printed.
+/// </summary>
+public abstract class Play : IDisposable
+{
+    protected readonly string save = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+    readonly StringWriter output = new StringWriter();
+    readonly TextWriter console = Console.Out;
+    protected Host host;
+
+    protected Play()
+    {
+        Console.SetOut(output);
+        Monetization.unready.Clear();
+        Monetization.nextResult = ShowResult.Finished;
+        host = new Host(save);
+    }
+
+    protected string Printed
+    {
+        get { return output.ToString(); }
+    }
+
+    protected void Run(params string[] commands)
+    {
+        foreach (string command in commands)
+        {
+            host.Run(command);
+        }
+    }
+
+    /// <summary>Quits and starts the game again with the same save folder.</summary>
+    protected void Restart()
+    {
+        host.Run("quit");
+        host = new Host(save);
+    }
+
+    /// <summary>Opens the campaign and starts the level of the given entry fresh.</summary>
+    protected void StartLevel(int entry = 1)
+    {
+        Run("tap Campaign", "tap Entry#" + entry, "tap Play", "wait 0.1");
+    }
+
+    protected static T Get<T>(string name) where T : Component
+    {
+        return Host.Find<T>(name);
+    }
+
+    public void Dispose()
+    {
+        Console.SetOut(console);
+        Engine.Reset();
+        if (Directory.Exists(save))
+        {
+            Directory.Delete(save, true);
+        }
+    }
+}
