@@ -34,12 +34,13 @@ public class TimeCapsule : MonoBehaviour {
 
 
     /// <summary>
-    /// Can call this in TryAgain. Dont forget to subscribe
+    /// Runs on TryAgain; the trigger that NoTriggerCor would give back comes back at once.
     /// </summary>
     private void TryAgain() {
         if (myCor != null) {
             StopCoroutine(myCor);
         }
+        myColl.enabled = true;
         pauzeGoing = false;
     }
 
