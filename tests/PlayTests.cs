@@ -234,7 +234,7 @@ public class PlayTests : Play
     }
 
     [Fact]
-    public void PowersNeedACountLeftAndFreezeWaitsOutAPause()
+    public void PowersNeedACountLeftAndPauseWaitsOutAFreeze()
     {
         SaveLoad.sl.PowerPauze = 0;
         StartLevel();
