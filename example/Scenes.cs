@@ -476,6 +476,7 @@ public partial class Host
         partial.transform.position = new Vector3(20, 10, 0);
         partial.toRotObj = Obj("OrbPartialArm", partial.transform);
         partial.toRotObj.transform.localPosition = new Vector3(3, 0, 0);
+        partial.clockWise = true;
         GameObject prism = Obj("Prism", partial.toRotObj.transform, typeof(Collider), typeof(Prismhit));
         prism.GetComponent<Collider>().isTrigger = true;
         Obj("Border", null, typeof(Collider)).tag = "Border";
@@ -492,6 +493,9 @@ public partial class Host
         GameObject hole = Obj("BlackHole", null, typeof(Collider), typeof(BlackHole));
         hole.GetComponent<Collider>().isTrigger = true;
         hole.transform.position = new Vector3(50, 10, 0);
+        BlackHole pushHole = Obj("PushHole", null, typeof(Collider), typeof(BlackHole)).GetComponent<BlackHole>();
+        pushHole.push = pushHole.GetComponent<Collider>().isTrigger = true;
+        pushHole.transform.position = hole.transform.position;
 
         GameObject a = Obj("PortalA", null, typeof(Collider), typeof(Portal));
         GameObject b = Obj("PortalB", null, typeof(Collider), typeof(Portal));
