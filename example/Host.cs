@@ -45,7 +45,8 @@ public partial class Host
                 Hold(w[1], F(w[2]));
                 break;
             case "slide":
-                Find<Slider>(w[1]).value = F(w[2]);
+                Slider slider = Find<Slider>(w[1]);
+                Safely(() => slider.value = F(w[2]));
                 Frames(1);
                 break;
             case "touch":
@@ -151,7 +152,7 @@ public partial class Host
         Button b = Find<Button>(label);
         if (b.interactable)
         {
-            b.onClick.Invoke();
+            Safely(b.onClick.Invoke);
         }
         Frames(1);
     }
@@ -159,10 +160,23 @@ public partial class Host
     void Hold(string label, float seconds)
     {
         (UnityAction down, UnityAction up) = held[Find<Button>(label)];
-        down();
+        Safely(() => down());
         Wait(seconds);
-        up();
+        Safely(() => up());
         Frames(1);
+    }
+
+    /// <summary>As the engine's event system does, an exception from a control is logged.</summary>
+    static void Safely(Action act)
+    {
+        try
+        {
+            act();
+        }
+        catch (Exception e)
+        {
+            Debug.LogException(e);
+        }
     }
 
     static Touch Finger(int id, Vector2 at, Vector2 delta, TouchPhase phase)

@@ -15,11 +15,8 @@ namespace UnityEngine
     public enum KeyCode
     {
         None = 0,
-        Space = 32,
         UpArrow = 273,
-        DownArrow = 274,
-        RightArrow = 275,
-        LeftArrow = 276
+        DownArrow = 274
     }
 
     public struct Touch

@@ -6,10 +6,8 @@ namespace UnityEngine
 {
     public enum ForceMode
     {
-        Force,
-        Acceleration,
-        Impulse,
-        VelocityChange
+        Force = 0,
+        Acceleration = 5
     }
 
     public class Rigidbody : Component
@@ -22,19 +20,10 @@ namespace UnityEngine
         public float mass = 1;
         public float maxAngularVelocity = 7;
 
+        /// <summary>The change in velocity over one fixed step.</summary>
         static Vector3 Change(Vector3 amount, ForceMode mode, float mass)
         {
-            switch (mode)
-            {
-                case ForceMode.Force:
-                    return amount / mass * FixedStep;
-                case ForceMode.Acceleration:
-                    return amount * FixedStep;
-                case ForceMode.Impulse:
-                    return amount / mass;
-                default:
-                    return amount;
-            }
+            return (mode == ForceMode.Force ? amount / mass : amount) * FixedStep;
         }
 
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
@@ -107,8 +96,7 @@ namespace UnityEngine
     {
         static readonly Dictionary<string, int> layers = new Dictionary<string, int>
         {
-            { "Default", 0 }, { "TransparentFX", 1 }, { "Ignore Raycast", 2 }, { "Water", 4 }, { "UI", 5 },
-            { "Ground", 8 }, { "PrefabWorld", 9 }
+            { "Default", 0 }, { "Ground", 8 }, { "PrefabWorld", 9 }
         };
 
         public static int NameToLayer(string layerName)
