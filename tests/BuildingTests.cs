@@ -165,7 +165,7 @@ public class BuildingTests : Play
         Run("tap SecondViewToggle", "hold Higher 5", "hold Wider 3");
         Near(new Vector3(0.8f, 1, 1), cube.localScale, 0.01f);
         Run("tap SecondViewToggle");
-        Assert.Empty(Object.FindObjectsOfType<Transform>().Where(t => t.name == "SecondView"));
+        Assert.DoesNotContain(Object.FindObjectsOfType<Transform>(), t => t.name == "SecondView");
 
         Run("tap Remove");
         Assert.False(cube.gameObject.activeSelf);
@@ -215,7 +215,7 @@ public class BuildingTests : Play
         Assert.Equal(180, canon.eulerAngles.y, 1);
         Near(new Vector3(1.1f, 1.1f, 1), canon.localScale, 0.01f);
         Assert.Equal(20, canon.GetComponent<Piece>().GetPower());
-        Assert.Single(Object.FindObjectsOfType<Piece>().Where(p => p.myName == "Cube"));
+        Assert.Single(Object.FindObjectsOfType<Piece>(), p => p.myName == "Cube");
         Assert.Equal(2, EndCredits.ec.MyTries);
 
         Run("tap Options", "tap Saves");
