@@ -108,7 +108,12 @@ public partial class Host
 
     public static void Wait(float seconds)
     {
-        Frames(Math.Max(1, (int)Math.Round(seconds / Time.deltaTime)));
+        Frames(FramesIn(seconds));
+    }
+
+    static int FramesIn(float seconds)
+    {
+        return Math.Max(1, (int)Math.Round(seconds / Time.deltaTime));
     }
 
     /// <summary>
@@ -201,7 +206,7 @@ public partial class Host
     static void Drag(Vector2 a, Vector2 b, float seconds)
     {
         Touches(Finger(0, a, Vector2.zero, TouchPhase.Began));
-        int steps = Math.Max(1, (int)Math.Round(seconds / Time.deltaTime));
+        int steps = FramesIn(seconds);
         for (int i = 1; i <= steps; i++)
         {
             Touches(Finger(0, a + (b - a) * i / steps, (b - a) / steps, TouchPhase.Moved));
@@ -214,7 +219,7 @@ public partial class Host
     {
         Vector2 half = new Vector2(from / 2, 0);
         Touches(Finger(0, centre - half, Vector2.zero, TouchPhase.Began), Finger(1, centre + half, Vector2.zero, TouchPhase.Began));
-        int steps = Math.Max(1, (int)Math.Round(seconds / Time.deltaTime));
+        int steps = FramesIn(seconds);
         Vector2 step = new Vector2((to - from) / 2 / steps, 0);
         for (int i = 1; i <= steps; i++)
         {

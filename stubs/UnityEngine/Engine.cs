@@ -289,14 +289,14 @@ namespace UnityEngine
         {
             foreach (Component c in go.components)
             {
-                if (c is MonoBehaviour mb && mb.awoken)
+                if (c is MonoBehaviour mb)
                 {
-                    Send(mb, "OnDestroy");
-                }
-                if (c is MonoBehaviour m)
-                {
-                    m.StopAllCoroutines();
-                    behaviours.Remove(m);
+                    if (mb.awoken)
+                    {
+                        Send(mb, "OnDestroy");
+                    }
+                    mb.StopAllCoroutines();
+                    behaviours.Remove(mb);
                 }
                 if (c is Rigidbody rb)
                 {

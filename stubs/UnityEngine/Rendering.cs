@@ -146,11 +146,17 @@ namespace UnityEngine
             }
         }
 
-        Vector3 Local(Vector3 screen)
+        /// <summary>Half the view's width and height at a distance of 1.</summary>
+        Vector2 HalfView()
         {
             float tan = Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
-            float aspect = (float)Screen.width / Screen.height;
-            return new Vector3((screen.x / Screen.width * 2 - 1) * tan * aspect, (screen.y / Screen.height * 2 - 1) * tan, 1);
+            return new Vector2(tan * Screen.width / Screen.height, tan);
+        }
+
+        Vector3 Local(Vector3 screen)
+        {
+            Vector2 half = HalfView();
+            return new Vector3((screen.x / Screen.width * 2 - 1) * half.x, (screen.y / Screen.height * 2 - 1) * half.y, 1);
         }
 
         public Ray ScreenPointToRay(Vector3 pos)
@@ -167,9 +173,8 @@ namespace UnityEngine
         public Vector3 WorldToScreenPoint(Vector3 position)
         {
             Vector3 local = Quaternion.Inverse(transform.rotation) * (position - transform.position);
-            float tan = Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
-            float aspect = (float)Screen.width / Screen.height;
-            return new Vector3((local.x / local.z / (tan * aspect) + 1) / 2 * Screen.width, (local.y / local.z / tan + 1) / 2 * Screen.height, local.z);
+            Vector2 half = HalfView();
+            return new Vector3((local.x / local.z / half.x + 1) / 2 * Screen.width, (local.y / local.z / half.y + 1) / 2 * Screen.height, local.z);
         }
     }
 
