@@ -1,6 +1,5 @@
 using System.Linq;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 public class BuildingTests : Play
@@ -13,16 +12,6 @@ public class BuildingTests : Play
     static string Mat(Transform t)
     {
         return t.GetComponent<Renderer>().material.name;
-    }
-
-    static string Sprite(string button)
-    {
-        return Get<Image>(button).sprite.name;
-    }
-
-    static void Near(Vector3 expected, Vector3 actual, float within = 0.05f)
-    {
-        Assert.True((expected - actual).magnitude < within, "expected " + expected + " got " + actual);
     }
 
     static string Touch(Transform t)
@@ -44,7 +33,7 @@ public class BuildingTests : Play
         Assert.Equal("Selected", Mat(canon));
         Assert.Equal("ObjectModeOn", Sprite("ObjectMode"));
         Assert.Equal("CameraModeOff", Sprite("CameraMode"));
-        Assert.Equal("10", Get<Text>("PowerValue").text);
+        Assert.Equal("10", Text("PowerValue"));
 
         Run("tap Library");
         Assert.Empty(Object.FindObjectsOfType<LibraryItem>());
@@ -58,7 +47,7 @@ public class BuildingTests : Play
         Run("tap Library", "tap TimeCapsule", "tap TimeCapsule");
 
         Assert.Single(Object.FindObjectsOfType<TimeCapsule>());
-        Assert.Equal("0", Get<Text>("LimitedCount").text);
+        Assert.Equal("0", Text("LimitedCount"));
         Assert.Equal(0, SaveLoad.sl.TimeCapsuleCount);
     }
 
@@ -179,8 +168,8 @@ public class BuildingTests : Play
         SaveLoad.sl.PowerTryOut = 1;
         StartLevel();
         Run("tap Library", "tap Canon", "tap Library", "tap Edit", "slide PowerSlider 20");
-        Assert.Equal("20", Get<Text>("PowerValue").text);
-        Assert.Equal("1", Get<Text>("TryOutCount").text);
+        Assert.Equal("20", Text("PowerValue"));
+        Assert.Equal("1", Text("TryOutCount"));
 
         Run("hold TurnLeft 2.25", "tap TryOut");
         Rigidbody dummy = Get<Rigidbody>("DummyPl(Clone)");
@@ -205,7 +194,7 @@ public class BuildingTests : Play
         Run("drag 640 360 690 360", "wait 1", "tap Cube", "tap Cube");
         Run("tap Play", "tap TryAgain", "begin AntiZone Cube(Clone)#2");
         Run("tap Options", "tap Saves", "tap SaveOne");
-        Assert.Equal("Has been saved to savegame 1", Get<Text>("Feedback").text);
+        Assert.Equal("Has been saved to savegame 1", Text("Feedback"));
         Assert.True(LevelManager.lm.Load1);
 
         Restart();
@@ -219,10 +208,10 @@ public class BuildingTests : Play
         Assert.Equal(2, EndCredits.ec.MyTries);
 
         Run("tap Options", "tap Saves");
-        Assert.Equal("Current Save Slot", Get<Text>("SaveOneText").text);
-        Assert.Equal("Save Slot Two is empty", Get<Text>("SaveTwoText").text);
+        Assert.Equal("Current Save Slot", Text("SaveOneText"));
+        Assert.Equal("Save Slot Two is empty", Text("SaveTwoText"));
         Run("tap SaveTwo", "tap Saves", "tap Saves");
-        Assert.Equal("Save Slot One has a savegame", Get<Text>("SaveOneText").text);
-        Assert.Equal("Current Save Slot", Get<Text>("SaveTwoText").text);
+        Assert.Equal("Save Slot One has a savegame", Text("SaveOneText"));
+        Assert.Equal("Current Save Slot", Text("SaveTwoText"));
     }
 }

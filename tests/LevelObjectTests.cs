@@ -13,17 +13,11 @@ public class LevelObjectTests : Play
         get { return Get<Rigidbody>("Ball").velocity; }
     }
 
-    static void Near(float x, float y, Vector3 actual, float within = 0.3f)
-    {
-        Assert.Equal(x, actual.x, within);
-        Assert.Equal(y, actual.y, within);
-    }
-
     /// <summary>Where an arm of length 3 about (cx, 10) is after turning the given degrees counter-clockwise.</summary>
     static void Turned(float cx, float degrees, Vector3 arm)
     {
         float r = degrees * Mathf.Deg2Rad;
-        Near(cx + 3 * Mathf.Cos(r), 10 + 3 * Mathf.Sin(r), arm);
+        Near(new Vector3(cx + 3 * Mathf.Cos(r), 10 + 3 * Mathf.Sin(r), 0), arm, 0.3f);
     }
 
     [Fact]
@@ -35,18 +29,18 @@ public class LevelObjectTests : Play
         Turned(10, 50, At("OrbAroundArm"));
         Turned(20, -50, At("OrbPartialArm"));
         Assert.Equal(40, Get<Transform>("Revolve").eulerAngles.z, 2f);
-        Near(40, 5, At("TranslateBlock"));
+        Near(new Vector3(40, 5, 0), At("TranslateBlock"), 0.3f);
 
         Run("wait 1.25");
         // The down leg (speedDown 2) took 2 s; the up leg goes at speedUp 1.
-        Near(40, 2.5f, At("TranslateBlock"));
+        Near(new Vector3(40, 2.5f, 0), At("TranslateBlock"), 0.3f);
 
         Run("tap TryAgain");
         Vector3 block = At("TranslateBlock");
         Run("wait 1");
 
-        Near(13, 10, At("OrbAroundArm"));
-        Near(23, 10, At("OrbPartialArm"));
+        Near(new Vector3(13, 10, 0), At("OrbAroundArm"), 0.3f);
+        Near(new Vector3(23, 10, 0), At("OrbPartialArm"), 0.3f);
         Assert.Equal(0, Get<Transform>("Revolve").eulerAngles.z, 0.1f);
         Assert.Equal(block, At("TranslateBlock"));
 
@@ -65,17 +59,17 @@ public class LevelObjectTests : Play
         }
         Run("tap Play", "wait 0.5");
 
-        Near(13, 10, At("OrbAroundArm"));
-        Near(23, 10, At("OrbPartialArm"));
+        Near(new Vector3(13, 10, 0), At("OrbAroundArm"), 0.3f);
+        Near(new Vector3(23, 10, 0), At("OrbPartialArm"), 0.3f);
         Assert.Equal(0, Get<Transform>("Revolve").eulerAngles.z, 0.1f);
-        Near(40, 10, At("TranslateBlock"));
+        Near(new Vector3(40, 10, 0), At("TranslateBlock"), 0.3f);
 
         Run("wait 1");
 
         Turned(10, 25, At("OrbAroundArm"));
         Turned(20, -25, At("OrbPartialArm"));
         Assert.Equal(20, Get<Transform>("Revolve").eulerAngles.z, 2f);
-        Near(40, 7.5f, At("TranslateBlock"));
+        Near(new Vector3(40, 7.5f, 0), At("TranslateBlock"), 0.3f);
     }
 
     [Fact]
@@ -84,7 +78,7 @@ public class LevelObjectTests : Play
         StartLevel();
         Run("tap Play", "wait 0.5", "begin Prism Border", "wait 0.5");
 
-        Near(23, 10, At("OrbPartialArm"));
+        Near(new Vector3(23, 10, 0), At("OrbPartialArm"), 0.3f);
     }
 
     [Fact]
@@ -104,7 +98,7 @@ public class LevelObjectTests : Play
 
         Turned(10, 50, At("OrbAroundArm"));
         Assert.Equal(40, Get<Transform>("Revolve").eulerAngles.z, 3f);
-        Near(40, 5, At("TranslateBlock"));
+        Near(new Vector3(40, 5, 0), At("TranslateBlock"), 0.3f);
     }
 
     [Theory]
@@ -240,7 +234,7 @@ public class LevelObjectTests : Play
 
         Run("tap Options", "tap RewardsOpen");
         Assert.Equal("MusicOff", music.sprite.name);
-        Get<RewardPanel>("RewardPanel");
+        Assert.True(Shown("RewardPanel"));
 
         Run("tap NextLevel", "wait 0.1");
         Assert.Equal("1", Engine.sceneName);

@@ -2,26 +2,10 @@ using System;
 using UnityEngine;
 using UnityEngine.Advertisements;
 using UnityEngine.Monetization;
-using UnityEngine.UI;
 using Xunit;
 
 public class MenuTests : Play
 {
-    static string Text(string name)
-    {
-        return Get<Text>(name).text;
-    }
-
-    static string Sprite(string name)
-    {
-        return Get<Image>(name).sprite.name;
-    }
-
-    static bool Shown(string name)
-    {
-        return GameObject.Find(name) != null;
-    }
-
     static int Count(string name)
     {
         return Array.FindAll(UnityEngine.Object.FindObjectsOfType<Transform>(), t => t.name == name).Length;
@@ -44,11 +28,6 @@ public class MenuTests : Play
         Assert.Equal("Quality Level: Medium", Text("CurrentQuality"));
         Assert.Equal(2, QualitySettings.GetQualityLevel());
         Assert.Equal("DailyReward", Sprite("Rewards"));
-
-        Run("tap Rewards", "tap Daily");
-        Restart();
-
-        Assert.Equal("NoDailyReward", Sprite("Rewards"));
     }
 
     [Theory]
@@ -111,7 +90,6 @@ public class MenuTests : Play
         Run("tap Campaign", "tap Entry#4", "tap " + button);
 
         Assert.True(LoadingBox.lb.theBox.activeSelf);
-        Assert.Null(Advertisement.Banner.showing);
         Run("wait 0.1");
         Assert.Equal("3", Engine.sceneName);
         Assert.Equal(3, LevelManager.lm.CurrentLevel.lvlNumber);

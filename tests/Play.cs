@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using UnityEngine;
 using UnityEngine.Monetization;
+using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -54,6 +55,27 @@ public abstract class Play : IDisposable
     protected static T Get<T>(string name) where T : Component
     {
         return Host.Find<T>(name);
+    }
+
+    protected static string Text(string name)
+    {
+        return Get<Text>(name).text;
+    }
+
+    protected static string Sprite(string name)
+    {
+        return Get<Image>(name).sprite.name;
+    }
+
+    /// <summary>Whether an active UI element of that name is on the screen.</summary>
+    protected static bool Shown(string name)
+    {
+        return Array.Exists(UnityEngine.Object.FindObjectsOfType<RectTransform>(), t => t.name == name);
+    }
+
+    protected static void Near(Vector3 expected, Vector3 actual, float within = 0.05f)
+    {
+        Assert.True((expected - actual).magnitude < within, "expected " + expected + " got " + actual);
     }
 
     public void Dispose()

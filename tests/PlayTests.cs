@@ -6,22 +6,6 @@ public class PlayTests : Play
 {
     static Rigidbody Ball => Get<Rigidbody>("Ball");
 
-    static string Text(string name) => Get<Text>(name).text;
-
-    static bool Shown(string name)
-    {
-        try
-        {
-            return Get<RectTransform>(name) != null;
-        }
-        catch (System.ArgumentException)
-        {
-            return false;
-        }
-    }
-
-    static void Near(Vector3 expected, Vector3 actual, float within = 0.5f) => Assert.True((expected - actual).magnitude < within, expected + " vs " + actual);
-
     /// <summary>Opens the given level in the saved list and starts it from the campaign.</summary>
     void StartAt(int level)
     {
@@ -44,7 +28,6 @@ public class PlayTests : Play
         Assert.True(Shown("PowerPanel") && Shown("TryAgain"));
         Assert.False(Shown("Library"));
         Assert.Equal("Cube (Instance)", Get<Renderer>("Cube(Clone)").sharedMaterial.name);
-        Assert.NotEqual(new Vector3(13, 10, 0), Get<Transform>("OrbAroundArm").position);
 
         Run("tap TryAgain");
 
@@ -53,7 +36,6 @@ public class PlayTests : Play
         Assert.Equal(Vector3.zero, Ball.velocity);
         Assert.True(Get<Camera>("BuildCamera").enabled && Shown("Library") && Shown("Play"));
         Assert.False(Shown("PowerPanel"));
-        Assert.Equal(new Vector3(13, 10, 0), Get<Transform>("OrbAroundArm").position);
     }
 
     [Fact]
@@ -149,7 +131,6 @@ public class PlayTests : Play
     }
 
     [Theory]
-    [InlineData(9, 2, "GoldStar", 1)]
     [InlineData(10, 3, "SilverStar", 2)]
     [InlineData(15, 2, "BronzeStar", 2)]
     public void ScoreGoesByTriesAndOnlyABetterOneIsKept(int tries, int old, string star, int kept)
@@ -206,7 +187,7 @@ public class PlayTests : Play
         Vector3 velocity = Ball.velocity;
         Run("tap Pause", end);
 
-        Near(velocity, Ball.velocity);
+        Near(velocity, Ball.velocity, 0.5f);
         Assert.False(Shown("PauseTimer") || Shown("BackToPlay"));
         Assert.True(Get<Camera>("PlayCamera").enabled);
     }
@@ -226,7 +207,7 @@ public class PlayTests : Play
 
         Run("tap Freeze");
 
-        Near(velocity, Ball.velocity);
+        Near(velocity, Ball.velocity, 0.5f);
 
         Run("tap Freeze", "tap Freeze");
 

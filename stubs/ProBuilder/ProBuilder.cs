@@ -1,18 +1,13 @@
 // Stand-in for the mesh-modelling add-on's ProBuilder2.Common, with just the members that
 // HighlightNearestFace calls: a plane generator and a mesh component that keeps its faces'
-// materials and colours. Nothing is drawn.
+// colours. Nothing is drawn.
 using UnityEngine;
 
 namespace ProBuilder2.Common
 {
     public enum Axis
     {
-        Right,
-        Left,
-        Up,
-        Down,
-        Forward,
-        Backward
+        Up
     }
 
     public static class pb_Constant
@@ -30,8 +25,6 @@ namespace ProBuilder2.Common
         /// <summary>The face's own vertex indices.</summary>
         public int[] distinctIndices { get; }
 
-        public Material material { get; set; }
-
         public Color color { get; set; } = Color.white;
     }
 
@@ -44,12 +37,9 @@ namespace ProBuilder2.Common
         /// <summary>The colour of each vertex, as set through its face.</summary>
         public Color[] colors { get; private set; }
 
+        /// <summary>Nothing is drawn, so a face keeps no material.</summary>
         public void SetFaceMaterial(pb_Face[] faces, Material material)
         {
-            foreach (pb_Face face in faces)
-            {
-                face.material = material;
-            }
         }
 
         /// <summary>Builds the vertex colours from the faces' colours.</summary>
@@ -84,7 +74,7 @@ namespace ProBuilder2.Common
     public static class pb_ShapeGenerator
     {
         /// <summary>
-        /// A plane centred on its origin across the given axis, cut into (widthCuts + 1) x
+        /// A plane centred on its origin, facing up, cut into (widthCuts + 1) x
         /// (heightCuts + 1) quads, each with its own four vertices.
         /// </summary>
         public static pb_Object PlaneGenerator(float width, float height, int widthCuts, int heightCuts, Axis axis, bool smooth)
@@ -100,31 +90,16 @@ namespace ProBuilder2.Common
                 {
                     float x = column * w - width / 2, y = row * h - height / 2;
                     faces[row * columns + column] = new pb_Face(new[] { v, v + 1, v + 2, v + 3 });
-                    vertices[v++] = OnAxis(x, y, axis);
-                    vertices[v++] = OnAxis(x + w, y, axis);
-                    vertices[v++] = OnAxis(x, y + h, axis);
-                    vertices[v++] = OnAxis(x + w, y + h, axis);
+                    vertices[v++] = new Vector3(x, 0, y);
+                    vertices[v++] = new Vector3(x + w, 0, y);
+                    vertices[v++] = new Vector3(x, 0, y + h);
+                    vertices[v++] = new Vector3(x + w, 0, y + h);
                 }
             }
             pb_Object pb = new GameObject("Plane").AddComponent<pb_Object>();
             pb.vertices = vertices;
             pb.faces = faces;
             return pb;
-        }
-
-        static Vector3 OnAxis(float u, float v, Axis axis)
-        {
-            switch (axis)
-            {
-                case Axis.Up:
-                case Axis.Down:
-                    return new Vector3(u, 0, v);
-                case Axis.Right:
-                case Axis.Left:
-                    return new Vector3(0, v, u);
-                default:
-                    return new Vector3(u, v, 0);
-            }
         }
     }
 }

@@ -105,17 +105,13 @@ namespace UnityEngine
     {
         public AudioClip clip;
 
-        public bool isPlaying { get; private set; }
-
         public void Play()
         {
-            isPlaying = true;
             Debug.Log("Music plays: " + (clip == null ? "nothing" : clip.name));
         }
 
         public void Stop()
         {
-            isPlaying = false;
             Debug.Log("Music stops");
         }
     }
