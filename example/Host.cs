@@ -4,6 +4,7 @@ using System.Globalization;
 using System.IO;
 using UnityEngine;
 using UnityEngine.Events;
+using UnityEngine.Monetization;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
@@ -26,7 +27,7 @@ public partial class Host
         Application.identifier = identifier;
         RegisterScenes();
         SceneManager.LoadScene(0);
-        Frames(2);
+        Frames(1);
     }
 
     public void Run(string line)
@@ -74,7 +75,21 @@ public partial class Host
                 break;
             case "scene":
                 SceneManager.LoadScene(w[1]);
-                Frames(2);
+                Frames(1);
+                break;
+            case "ad":
+                if (w[1] == "ready")
+                {
+                    Monetization.unready.Remove(w[2]);
+                }
+                else if (w[1] == "unready")
+                {
+                    Monetization.unready.Add(w[2]);
+                }
+                else
+                {
+                    Monetization.nextResult = Enum.Parse<ShowResult>(w[1], true);
+                }
                 break;
             case "background":
             case "foreground":
@@ -98,9 +113,18 @@ public partial class Host
         return float.Parse(s, CultureInfo.InvariantCulture);
     }
 
+    /// <summary>
+    /// Steps the frames. A scene loaded in the last of them runs its first frame too, as no input
+    /// reaches a scene before its scripts have started.
+    /// </summary>
     public static void Frames(int count)
     {
+        bool loaded = false;
         for (int i = 0; i < count; i++)
+        {
+            loaded = Engine.Step();
+        }
+        if (loaded)
         {
             Engine.Step();
         }

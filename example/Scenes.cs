@@ -234,7 +234,10 @@ public partial class Host
         return go;
     }
 
-    /// <summary>A level scene, or free roam when the scene has no current level.</summary>
+    /// <summary>
+    /// A level scene, or free roam: the builder without the level's objects and without what needs
+    /// the level's ball mechanics or a current level, with a MainMenu button for the options.
+    /// </summary>
     void BuildLevel(bool level)
     {
         Transform canvas = Canvas();
@@ -303,7 +306,10 @@ public partial class Host
         library.libraryList = new List<Item>();
         foreach (string name in PieceNames)
         {
-            library.libraryList.Add(new Item { itemName = name, itemImg = Art(name), itemAvailable = true, limited = name == "TimeCapsule" });
+            if (level || name != "TimeCapsule")
+            {
+                library.libraryList.Add(new Item { itemName = name, itemImg = Art(name), itemAvailable = true, limited = name == "TimeCapsule" });
+            }
         }
 
         CameraBuild cb = buildCam.gameObject.AddComponent<CameraBuild>();
@@ -350,7 +356,7 @@ public partial class Host
         ui.PowerPanel = powerPanel;
         ui.EndGamePanel = endPanel;
         ui.OptionsPanel = Panel("OptionsPanel", canvas, false);
-        ui.OptionBtn = Btn("Options", canvas).gameObject;
+        ui.OptionBtn = Btn(level ? "Options" : "MainMenu", canvas).gameObject;
 
         mi.cameraModeBtnImage = ui.CameraModeBtn.GetComponent<Image>();
         mi.objectModeBtnImage = ui.ObjectModeBtn.GetComponent<Image>();
@@ -396,30 +402,12 @@ public partial class Host
         ep.powerSlider = Obj("PowerSlider", ep.editViewPower.transform, typeof(RectTransform), typeof(Slider)).GetComponent<Slider>();
         ep.powerSlider.maxValue = 30;
         ep.powerSlider.onValueChanged.AddListener(value => ep.SendPowerToCanon());
-        Btn("TryOut", ep.editViewPower.transform, power.TryMeOut);
+        Btn("TryOut", ep.editViewPower.transform, power.TryMeOut, ep.SetTryOutText);
         ep.tryOutText = Label("TryOutCount", ep.editViewPower.transform);
 
         OptionUI options = Add<OptionUI>("OptionUI", canvas);
-        ui.OptionBtn.GetComponent<Button>().onClick.AddListener(options.CloseOptions);
+        ui.OptionBtn.GetComponent<Button>().onClick.AddListener(level ? options.CloseOptions : options.BackToMainMenu);
         options.optionsPanel = ui.OptionsPanel;
-        Transform o = options.optionsPanel.transform;
-        options.musicImg = Btn("Music", o, options.InformDeejay).GetComponent<Image>();
-        options.musicOnSprite = Art("MusicOn");
-        options.musicOffSprite = Art("MusicOff");
-        Btn("MainMenu", o, options.BackToMainMenu);
-        Btn("Reload", o, options.ReloadThisLvl);
-        Btn("NextLevel", o, options.LoadNextLvl);
-        Btn("Saves", o, options.OpenCloseSavePanel);
-        Btn("RewardsOpen", o, options.OpenRewardsPanel);
-        options.rewardsPanel = BuildRewardPanel(canvas);
-        options.savePanel = Panel("SavePanel", canvas, false);
-        SaveUIingame saves = options.savePanel.AddComponent<SaveUIingame>();
-        saves.savePanel = options.savePanel;
-        saves.SaveOneText = Label("SaveOneText", saves.transform);
-        saves.SaveTwoText = Label("SaveTwoText", saves.transform);
-        saves.FeedbackText = Label("Feedback", saves.transform);
-        Btn("SaveOne", saves.transform, memory.SaveMemListOne, saves.SaveFeedBackOne);
-        Btn("SaveTwo", saves.transform, memory.SaveMemListTwo, saves.SaveFeedBackTwo);
 
         GameObject ground = Obj("Ground", null, typeof(Collider));
         ground.layer = LayerMask.NameToLayer("Ground");
@@ -429,10 +417,32 @@ public partial class Host
         world.transform.position = new Vector3(30, 10, 5);
         world.transform.localScale = new Vector3(200, 100, 1);
 
-        BuildLevelObjects();
-
         if (level)
         {
+            BuildLevelObjects();
+
+            Transform o = options.optionsPanel.transform;
+            options.musicImg = Btn("Music", o, options.InformDeejay).GetComponent<Image>();
+            options.musicOnSprite = Art("MusicOn");
+            options.musicOffSprite = Art("MusicOff");
+            foreach (Transform t in new[] { o, endPanel.transform })
+            {
+                Btn("MainMenu", t, options.BackToMainMenu);
+                Btn("Reload", t, options.ReloadThisLvl);
+                Btn("NextLevel", t, options.LoadNextLvl);
+            }
+            Btn("Saves", o, options.OpenCloseSavePanel);
+            Btn("RewardsOpen", o, options.OpenRewardsPanel);
+            options.rewardsPanel = BuildRewardPanel(canvas);
+            options.savePanel = Panel("SavePanel", canvas, false);
+            SaveUIingame saves = options.savePanel.AddComponent<SaveUIingame>();
+            saves.savePanel = options.savePanel;
+            saves.SaveOneText = Label("SaveOneText", saves.transform);
+            saves.SaveTwoText = Label("SaveTwoText", saves.transform);
+            saves.FeedbackText = Label("Feedback", saves.transform);
+            Btn("SaveOne", saves.transform, memory.SaveMemListOne, saves.SaveFeedBackOne);
+            Btn("SaveTwo", saves.transform, memory.SaveMemListTwo, saves.SaveFeedBackTwo);
+
             BallMech bm = ball.AddComponent<BallMech>();
             bm.healthImg = Panel("Health", canvas, false);
             bm.hitText = Label("HitsLeft", bm.healthImg.transform, "3");
@@ -481,7 +491,10 @@ public partial class Host
         prism.GetComponent<Collider>().isTrigger = true;
         Obj("Border", null, typeof(Collider)).tag = "Border";
 
-        Add<RevolveObs>("Revolve").transform.position = new Vector3(30, 10, 0);
+        RevolveObs revolve = Add<RevolveObs>("Revolve");
+        revolve.transform.position = new Vector3(30, 10, 0);
+        revolve.wait = true;
+        revolve.waitSec = 1;
 
         TranslateObs move = Add<TranslateObs>("Translate");
         move.stationOne = Obj("StationOne", null);

@@ -202,8 +202,12 @@ public class LevelManager : MonoBehaviour
 
     public void UnlockNextLevel(int lvl_)
     {
-        // lvl_ is a list index; the caller passes the index of the level to open.
-        myLevelList[lvl_].lvlAvailable = true;
+        // lvl_ is a list index; the caller passes the index of the level to open. After the last
+        // level there is none.
+        if (lvl_ < myLevelList.Count)
+        {
+            myLevelList[lvl_].lvlAvailable = true;
+        }
     }
 
     public void SaveTheList()

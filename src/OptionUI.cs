@@ -75,7 +75,7 @@ public class OptionUI : MonoBehaviour
     /// </summary>
     public void LoadNextLvl()
     {
-        if (lm.myLevelList[lm.CurrentLevel.lvlNumber + 1] != null)
+        if (lm.CurrentLevel.lvlNumber + 1 < lm.myLevelList.Count)
         {
             nextLvl = lm.CurrentLevel.lvlNumber + 1;
             lm.Load1 = false;

@@ -175,6 +175,7 @@ public class BuildingTests : Play
         Rigidbody dummy = Get<Rigidbody>("DummyPl(Clone)");
         Assert.InRange(dummy.velocity.x, -401, -399);
         Assert.Equal(0, SaveLoad.sl.PowerTryOut);
+        Assert.Equal("0", Text("TryOutCount"));
         Run("wait 10");
         Assert.False(dummy.gameObject.activeSelf);
         Run("tap TryOut");
@@ -198,7 +199,7 @@ public class BuildingTests : Play
         Assert.True(LevelManager.lm.Load1);
 
         Restart();
-        Run("tap Campaign", "tap Entry", "tap LoadOne", "wait 0.1");
+        Run("tap Campaign", "tap Entry", "tap LoadOne");
         Transform canon = Piece("Canon");
         Near(new Vector3(27.2f, 1.7f, 0), canon.position);
         Assert.Equal(180, canon.eulerAngles.y, 1);

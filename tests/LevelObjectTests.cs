@@ -28,12 +28,13 @@ public class LevelObjectTests : Play
 
         Turned(10, 50, At("OrbAroundArm"));
         Turned(20, -50, At("OrbPartialArm"));
-        Assert.Equal(40, Get<Transform>("Revolve").eulerAngles.z, 2f);
         Near(new Vector3(40, 5, 0), At("TranslateBlock"), 0.3f);
 
         Run("wait 1.25");
         // The down leg (speedDown 2) took 2 s; the up leg goes at speedUp 1.
         Near(new Vector3(40, 2.5f, 0), At("TranslateBlock"), 0.3f);
+        // Revolve turns at 40 degrees a second after its 1 s wait.
+        Assert.Equal(50, Get<Transform>("Revolve").eulerAngles.z, 2f);
 
         Run("tap TryAgain");
         Vector3 block = At("TranslateBlock");
@@ -97,7 +98,8 @@ public class LevelObjectTests : Play
         Run("tap BackToPlay", "wait 0.5");
 
         Turned(10, 50, At("OrbAroundArm"));
-        Assert.Equal(40, Get<Transform>("Revolve").eulerAngles.z, 3f);
+        // Revolve was still in its wait; the end of the pause sets it turning at once.
+        Assert.Equal(20, Get<Transform>("Revolve").eulerAngles.z, 3f);
         Near(new Vector3(40, 5, 0), At("TranslateBlock"), 0.3f);
     }
 
@@ -236,12 +238,12 @@ public class LevelObjectTests : Play
         Assert.Equal("MusicOff", music.sprite.name);
         Assert.True(Shown("RewardPanel"));
 
-        Run("tap NextLevel", "wait 0.1");
+        Run("tap NextLevel");
         Assert.Equal("1", Engine.sceneName);
         Assert.Equal(1, LevelManager.lm.CurrentLevel.lvlNumber);
         Assert.True(LevelManager.lm.FreshLvl);
 
-        Run("tap Options", "tap Music", "tap Reload", "wait 0.1");
+        Run("tap Options", "tap Music", "tap Reload");
         Assert.Contains("Music plays: DistrictOne\nScene loaded: 1\nMusic plays: DistrictOne", Printed.Replace("\r", ""));
 
         Run("tap Options", "tap Music", "tap MainMenu");
@@ -251,7 +253,7 @@ public class LevelObjectTests : Play
         LevelManager.lm.SaveTheList();
         Restart();
         int start = Printed.Length;
-        Run("tap Campaign", "tap Section2", "tap Entry#1", "tap Play", "wait 0.1");
+        Run("tap Campaign", "tap Section2", "tap Entry#1", "tap Play");
         Assert.DoesNotContain("Music plays", Printed.Substring(start));
 
         Run("tap Options", "tap Music");

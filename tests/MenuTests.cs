@@ -90,7 +90,6 @@ public class MenuTests : Play
         Run("tap Campaign", "tap Entry#4", "tap " + button);
 
         Assert.True(LoadingBox.lb.theBox.activeSelf);
-        Run("wait 0.1");
         Assert.Equal("3", Engine.sceneName);
         Assert.Equal(3, LevelManager.lm.CurrentLevel.lvlNumber);
         Assert.Equal((fresh, one, two), (LevelManager.lm.FreshLvl, LevelManager.lm.Load1, LevelManager.lm.Load2));
@@ -117,7 +116,7 @@ public class MenuTests : Play
     [Fact]
     public void FreeRoamSavesTheSettingsAndLoadsItsScene()
     {
-        Run("tap Quality", "tap Low", "tap FreeRoam", "wait 0.1");
+        Run("tap Quality", "tap Low", "tap FreeRoam");
         Assert.Equal("FreeRoam", Engine.sceneName);
 
         host = new Host(save);
@@ -145,8 +144,7 @@ public class MenuTests : Play
     [InlineData(ShowResult.Failed, "5 5 5 5", "Apologies, there is no ad available at this time. Please try again later.")]
     public void PowerAdRewardsOnlyAFinishedAd(ShowResult result, string powers, string answer)
     {
-        Monetization.nextResult = result;
-        Run("tap Rewards", "tap PowerAd");
+        Run("ad " + result, "tap Rewards", "tap PowerAd");
 
         Assert.Contains("Ad shows: PowerReward (" + result + ")", Printed);
         Assert.Equal(powers, string.Join(" ", Text("Pauses"), Text("Freezes"), Text("TryOuts"), Text("TimeCapsules")));
@@ -156,10 +154,7 @@ public class MenuTests : Play
     [Fact]
     public void PowerAdNotReadyForFiveSecondsShowsNothing()
     {
-        Monetization.unready.Add("PowerReward");
-        Run("tap Rewards", "tap PowerAd", "wait 5.5");
-        Monetization.unready.Clear();
-        Run("wait 1");
+        Run("ad unready PowerReward", "tap Rewards", "tap PowerAd", "wait 5.5", "ad ready PowerReward", "wait 1");
 
         Assert.DoesNotContain("Ad shows", Printed);
         Assert.Equal(5, SaveLoad.sl.PowerPauze);

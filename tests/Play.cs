@@ -49,7 +49,7 @@ public abstract class Play : IDisposable
     /// <summary>Opens the campaign and starts the level of the given entry fresh.</summary>
     protected void StartLevel(int entry = 1)
     {
-        Run("tap Campaign", "tap Entry#" + entry, "tap Play", "wait 0.1");
+        Run("tap Campaign", "tap Entry#" + entry, "tap Play");
     }
 
     protected static T Get<T>(string name) where T : Component

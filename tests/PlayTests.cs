@@ -12,7 +12,7 @@ public class PlayTests : Play
         LevelManager.lm.myLevelList[level].lvlAvailable = true;
         LevelManager.lm.SaveTheList();
         Restart();
-        Run("tap Campaign", "tap Section" + (level / 12 + 1), "tap Entry#" + (level % 12 + 1), "tap Play", "wait 0.1");
+        Run("tap Campaign", "tap Section" + (level / 12 + 1), "tap Entry#" + (level % 12 + 1), "tap Play");
     }
 
     [Fact]
@@ -128,6 +128,23 @@ public class PlayTests : Play
 
         Assert.Equal(1, LevelManager.lm.myLevelList[0].myLvlScore);
         Assert.True(LevelManager.lm.myLevelList[1].lvlAvailable);
+    }
+
+    [Fact]
+    public void TheLastLevelFinishesAndKeepsItsScoreWithNoNextLevelToOpen()
+    {
+        StartAt(59);
+        Run("tap Play", "begin Finish");
+
+        Assert.True(Shown("EndPanel"));
+
+        Run("tap NextLevel");
+
+        Assert.Equal("59", Engine.sceneName);
+
+        Restart();
+
+        Assert.Equal(1, LevelManager.lm.myLevelList[59].myLvlScore);
     }
 
     [Theory]

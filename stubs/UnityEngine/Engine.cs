@@ -47,8 +47,11 @@ namespace UnityEngine
             return pendingOperation;
         }
 
-        /// <summary>One frame: pending Starts, Updates, coroutines, rigidbodies, destroys, a scene load.</summary>
-        public static void Step()
+        /// <summary>
+        /// One frame: pending Starts, Updates, coroutines, rigidbodies, destroys, a scene load.
+        /// Returns whether it loaded a scene.
+        /// </summary>
+        public static bool Step()
         {
             Time.frameCount++;
             Time.time += Time.deltaTime;
@@ -83,10 +86,7 @@ namespace UnityEngine
                 }
             }
             FlushDestroys();
-            if (pendingScene != null)
-            {
-                LoadNow();
-            }
+            return pendingScene != null && LoadNow();
         }
 
         static void RunStarts()
@@ -103,7 +103,7 @@ namespace UnityEngine
             }
         }
 
-        static void LoadNow()
+        static bool LoadNow()
         {
             string key = pendingScene;
             AsyncOperation operation = pendingOperation;
@@ -111,7 +111,7 @@ namespace UnityEngine
             if (!builders.TryGetValue(key, out Action build))
             {
                 Debug.LogError("Scene '" + key + "' couldn't be loaded because it has not been added to the build settings");
-                return;
+                return false;
             }
             List<GameObject> doomed = objects.FindAll(go => go.transform.parent == null && !go.transform.root.gameObject.keepOnLoad);
             DestroyNow(doomed);
@@ -143,6 +143,7 @@ namespace UnityEngine
             built.Clear();
             FlushDestroys();
             operation.isDone = true;
+            return true;
         }
 
         /// <summary>Destroys every object, those kept across loads too, and sets the clock back: a fresh world.</summary>
