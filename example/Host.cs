@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using ProBuilder2.Common;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.Monetization;
@@ -253,7 +254,10 @@ public partial class Host
         Touches(Finger(0, centre - half, Vector2.zero, TouchPhase.Ended), Finger(1, centre + half, Vector2.zero, TouchPhase.Ended));
     }
 
-    /// <summary>What the screen shows: cameras, the ball and pieces, and the active UI.</summary>
+    /// <summary>
+    /// What the screen shows: the camera, each object with a renderer, the wheel's turn, the
+    /// coloured faces of a mesh and the active UI.
+    /// </summary>
     public static void Show()
     {
         Console.WriteLine("scene: " + Engine.sceneName);
@@ -266,12 +270,36 @@ public partial class Host
                 Console.WriteLine("camera: " + c.name + " at " + c.transform.position);
             }
         }
-        foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
+        foreach (Renderer r in UnityEngine.Object.FindObjectsOfType<Renderer>())
         {
-            if (t.tag == "Player" || t.tag == "Prefab" && t.name != "World")
+            if (r is TrailRenderer)
             {
-                string screen = cam == null ? "" : " screen " + (Vector2)cam.WorldToScreenPoint(t.position);
-                Console.WriteLine((t.tag == "Player" ? "ball" : "piece " + t.name) + ": world " + t.position + screen);
+                continue;
+            }
+            Transform t = r.transform;
+            string line = t.name + ": world " + t.position + (cam == null ? "" : " screen " + (Vector2)cam.WorldToScreenPoint(t.position));
+            line += ", turned " + Degrees(t.eulerAngles.z) + ", " + (r.enabled ? r.sharedMaterial.name : "hidden");
+            TrailRenderer trail = t.GetComponent<TrailRenderer>();
+            if (trail != null)
+            {
+                line += ", trail " + trail.sharedMaterial.name + (trail.emitting ? " on" : " off");
+            }
+            Console.WriteLine(line);
+        }
+        foreach (ExampleWheelController wheel in UnityEngine.Object.FindObjectsOfType<ExampleWheelController>())
+        {
+            Vector3 up = wheel.transform.up;
+            float motion = wheel.motionVectorRenderer.sharedMaterial.GetFloat(Shader.PropertyToID("_MotionAmount"));
+            Console.WriteLine(wheel.name + ": turned " + Degrees((float)Math.Atan2(up.z, up.y) * Mathf.Rad2Deg) + " about x, _MotionAmount " + motion.ToString("0.00;-0.00;0.00", CultureInfo.InvariantCulture));
+        }
+        foreach (pb_Object mesh in UnityEngine.Object.FindObjectsOfType<pb_Object>())
+        {
+            for (int i = 0; i < mesh.faces.Length; i++)
+            {
+                if (mesh.faces[i].color != Color.white)
+                {
+                    Console.WriteLine(mesh.name + ": face " + i + " " + mesh.faces[i].color);
+                }
             }
         }
         foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
@@ -281,6 +309,11 @@ public partial class Host
                 ShowUi(t, 0);
             }
         }
+    }
+
+    static string Degrees(float angle)
+    {
+        return angle.ToString("0;-0;0", CultureInfo.InvariantCulture) + " deg";
     }
 
     static void ShowUi(Transform t, int depth)

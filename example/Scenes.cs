@@ -42,6 +42,14 @@ public partial class Host
         return go;
     }
 
+    /// <summary>An object that the screen shows: it has a Renderer with a blank material of its name.</summary>
+    static GameObject Shape(string name, Transform parent, params Type[] components)
+    {
+        GameObject go = Obj(name, parent, components);
+        go.AddComponent<Renderer>().sharedMaterial = Mat(name);
+        return go;
+    }
+
     static T Add<T>(string name, Transform parent = null) where T : Component
     {
         return Obj(name, parent, typeof(T)).GetComponent<T>();
@@ -223,10 +231,9 @@ public partial class Host
 
     static GameObject Piece(string name, Transform parent, Type script = null)
     {
-        GameObject go = Obj(name, parent, typeof(Renderer), typeof(Collider));
+        GameObject go = Shape(name, parent, typeof(Collider));
         go.tag = "Prefab";
         go.layer = LayerMask.NameToLayer("PrefabWorld");
-        go.GetComponent<Renderer>().sharedMaterial = Mat(name);
         Piece piece = (Piece)go.AddComponent(script ?? typeof(Piece));
         piece.myName = name;
         piece.minScaleX = piece.minScaleY = 0.5f;
@@ -275,8 +282,9 @@ public partial class Host
         mp.currentMat = Mat("Selected");
         mp.noPlaceMat = Mat("NoPlace");
 
-        GameObject ball = Obj("Ball", null, typeof(Rigidbody), typeof(Collider), typeof(TrailRenderer));
+        GameObject ball = Shape("Ball", null, typeof(Rigidbody), typeof(Collider), typeof(TrailRenderer));
         ball.tag = "Player";
+        ball.GetComponent<TrailRenderer>().sharedMaterial = Mat("Trail");
         PowerManager power = Add<PowerManager>("PowerManager");
         power.ball = ball;
 
@@ -463,7 +471,7 @@ public partial class Host
             lose.lvlNumberText = Label("LoseLevel", lose.losePanel.transform);
             Btn("Retry", lose.losePanel.transform, play.TryAgain);
 
-            GameObject finish = Obj("Finish", null, typeof(Collider), typeof(EndGame));
+            GameObject finish = Shape("Finish", null, typeof(Collider), typeof(EndGame));
             finish.GetComponent<Collider>().isTrigger = true;
             finish.transform.position = new Vector3(60, 0, 0);
         }
@@ -472,26 +480,26 @@ public partial class Host
     /// <summary>One of each level object, named so that a command can reach it.</summary>
     static void BuildLevelObjects()
     {
-        GameObject zone = Obj("AntiZone", null, typeof(Collider), typeof(AntiPiece));
+        GameObject zone = Shape("AntiZone", null, typeof(Collider), typeof(AntiPiece));
         zone.GetComponent<Collider>().isTrigger = true;
         zone.transform.position = new Vector3(0, 20, 0);
-        Obj("AntiPrefab", null, typeof(Collider)).tag = "AntiPrefab";
+        Shape("AntiPrefab", null, typeof(Collider)).tag = "AntiPrefab";
 
         OrbAroundObs orb = Add<OrbAroundObs>("OrbAround");
         orb.transform.position = new Vector3(10, 10, 0);
-        orb.toRotObj = Obj("OrbAroundArm", orb.transform);
+        orb.toRotObj = Shape("OrbAroundArm", orb.transform);
         orb.toRotObj.transform.localPosition = new Vector3(3, 0, 0);
 
         OrbPartiallyArObs partial = Add<OrbPartiallyArObs>("OrbPartial");
         partial.transform.position = new Vector3(20, 10, 0);
-        partial.toRotObj = Obj("OrbPartialArm", partial.transform);
+        partial.toRotObj = Shape("OrbPartialArm", partial.transform);
         partial.toRotObj.transform.localPosition = new Vector3(3, 0, 0);
         partial.clockWise = true;
-        GameObject prism = Obj("Prism", partial.toRotObj.transform, typeof(Collider), typeof(Prismhit));
+        GameObject prism = Shape("Prism", partial.toRotObj.transform, typeof(Collider), typeof(Prismhit));
         prism.GetComponent<Collider>().isTrigger = true;
         Obj("Border", null, typeof(Collider)).tag = "Border";
 
-        RevolveObs revolve = Add<RevolveObs>("Revolve");
+        RevolveObs revolve = Shape("Revolve", null, typeof(RevolveObs)).GetComponent<RevolveObs>();
         revolve.transform.position = new Vector3(30, 10, 0);
         revolve.wait = true;
         revolve.waitSec = 1;
@@ -501,17 +509,17 @@ public partial class Host
         move.stationOne.transform.position = new Vector3(40, 0, 0);
         move.stationTwo = Obj("StationTwo", null);
         move.stationTwo.transform.position = new Vector3(40, 10, 0);
-        move.myObs = Obj("TranslateBlock", null, typeof(Collider));
+        move.myObs = Shape("TranslateBlock", null, typeof(Collider));
 
-        GameObject hole = Obj("BlackHole", null, typeof(Collider), typeof(BlackHole));
+        GameObject hole = Shape("BlackHole", null, typeof(Collider), typeof(BlackHole));
         hole.GetComponent<Collider>().isTrigger = true;
         hole.transform.position = new Vector3(50, 10, 0);
-        BlackHole pushHole = Obj("PushHole", null, typeof(Collider), typeof(BlackHole)).GetComponent<BlackHole>();
+        BlackHole pushHole = Shape("PushHole", null, typeof(Collider), typeof(BlackHole)).GetComponent<BlackHole>();
         pushHole.push = pushHole.GetComponent<Collider>().isTrigger = true;
         pushHole.transform.position = hole.transform.position;
 
-        GameObject a = Obj("PortalA", null, typeof(Collider), typeof(Portal));
-        GameObject b = Obj("PortalB", null, typeof(Collider), typeof(Portal));
+        GameObject a = Shape("PortalA", null, typeof(Collider), typeof(Portal));
+        GameObject b = Shape("PortalB", null, typeof(Collider), typeof(Portal));
         a.transform.position = new Vector3(10, -10, 0);
         b.transform.position = new Vector3(30, -10, 0);
         a.GetComponent<Portal>().portToObj = b;
@@ -520,15 +528,15 @@ public partial class Host
 
         foreach (bool boost in new[] { true, false })
         {
-            BoostOrSlow zoneSpeed = Obj(boost ? "Boost" : "Slow", null, typeof(Collider), typeof(BoostOrSlow)).GetComponent<BoostOrSlow>();
+            BoostOrSlow zoneSpeed = Shape(boost ? "Boost" : "Slow", null, typeof(Collider), typeof(BoostOrSlow)).GetComponent<BoostOrSlow>();
             zoneSpeed.GetComponent<Collider>().isTrigger = true;
             zoneSpeed.boost = boost;
             zoneSpeed.multiplier = 2;
         }
-        GameObject speed = Obj("SpeedZone", null, typeof(Collider));
+        GameObject speed = Shape("SpeedZone", null, typeof(Collider));
         speed.tag = "TriggerSpeed";
         speed.GetComponent<Collider>().isTrigger = true;
-        Obj("Marker", null, typeof(Renderer), typeof(TriggerShow));
+        Shape("Marker", null, typeof(TriggerShow));
     }
 
     void BuildWheel()
@@ -545,6 +553,6 @@ public partial class Host
     void BuildNearestFace()
     {
         Add<Camera>("MainCamera").tag = "MainCamera";
-        Obj("Cube", null, typeof(Renderer), typeof(HighlightNearestFace));
+        Shape("Cube", null, typeof(HighlightNearestFace));
     }
 }

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine's player loop: what the engine does between the scripts' messages
-// (waking objects, frames, coroutines, moving rigidbodies, destroying, loading scenes, contacts).
+// (waking objects, frames, coroutines, moving and turning rigidbodies, destroying, loading scenes,
+// contacts).
 // The host in example/ calls it in place of the engine; the scripts never do.
 using System;
 using System.Collections;
@@ -83,6 +84,11 @@ namespace UnityEngine
                         rb.velocity += Physics.gravity * Time.deltaTime;
                     }
                     rb.transform.position += rb.velocity * Time.deltaTime;
+                    if (rb.angularVelocity != Vector3.zero)
+                    {
+                        float degrees = rb.angularVelocity.magnitude * Mathf.Rad2Deg * Time.deltaTime;
+                        rb.transform.rotation = Quaternion.AngleAxis(degrees, rb.angularVelocity) * rb.transform.rotation;
+                    }
                 }
             }
             FlushDestroys();

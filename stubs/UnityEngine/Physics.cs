@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine's physics: rigidbodies that move by their velocity, box colliders,
-// ray casts and layers. There is no collision response; contacts are reported by the host.
+// Stand-in for the Unity engine's physics: rigidbodies that move and turn by their velocities, box
+// colliders, ray casts and layers. There is no collision response; contacts are reported by the host.
 using System.Collections.Generic;
 
 namespace UnityEngine
