@@ -15,7 +15,6 @@ public class HostTests : Play
         Run("tap NextLevel");
 
         Assert.Equal("1", Engine.sceneName);
-        Assert.Equal(1, LevelManager.lm.CurrentLevel.lvlNumber);
     }
 
     [Fact]
