@@ -34,12 +34,10 @@ public class AdvertiseRewards : AdvertiseOrigin
     //Power
     private float powerTimerMax = 5f;
     private Coroutine myPowerCor;
-    private float powerTimer = 0f;
 
     //AdAd
     private float adAdTimerMax = 5f;
     private Coroutine myAdAdCor;
-    private float adAdTimer = 0f;
     private int minutesRewardAdAd = 12;
 
     //Mandatory
@@ -201,16 +199,16 @@ public class AdvertiseRewards : AdvertiseOrigin
 
     IEnumerator WaitingForPowerRewardAd()
     {
+        // Each wait keeps its own timer, so an earlier or overlapping request does not shorten it.
+        float powerTimer = 0f;
         while (!Monetization.IsReady(adRewardPowerId))
         {
             powerTimer += Time.deltaTime;
 
-            // If no ad is ready for more than powerTimerMax seconds, the coroutine stops at the
-            // next yield and shows nothing.
+            // If no ad is ready for more than powerTimerMax seconds, the wait ends and shows nothing.
             if (powerTimer > powerTimerMax)
             {
-                powerTimer = 0f;
-                StopCoroutine(myPowerCor);
+                yield break;
             }
             yield return null;
         }
@@ -272,14 +270,14 @@ public class AdvertiseRewards : AdvertiseOrigin
 
     IEnumerator WaitingForAdAdRewardAd()
     {
+        float adAdTimer = 0f;
         while (!Monetization.IsReady(adAdRewardId))
         {
             adAdTimer += Time.deltaTime;
 
             if (adAdTimer > adAdTimerMax)
             {
-                adAdTimer = 0f;
-                StopCoroutine(myAdAdCor);
+                yield break;
             }
             yield return null;
         }

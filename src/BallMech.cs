@@ -26,6 +26,7 @@ public class BallMech : MonoBehaviour
     bool giveSpeed;
     float mySpeed;
     Coroutine myCor;
+    Coroutine hitCor;
 
     TrailRenderer myTrail;
     public Material greenTrail, whiteTrail, redTrail, yellowTrail;
@@ -200,26 +201,35 @@ public class BallMech : MonoBehaviour
     {
         healthImg.gameObject.SetActive(false);
         canIbeHit = false;
+        if (hitCor != null)
+        {
+            StopCoroutine(hitCor);
+        }
     }
 
     void PowerPauzeOverDate()
     {
         healthImg.gameObject.SetActive(true);
-        StartCoroutine(WaitAfterPowerForHitCor());
+        hitCor = StartCoroutine(WaitAfterPowerForHitCor());
     }
 
     public void OnFreeze()
     {
         canIbeHit = false;
+        if (hitCor != null)
+        {
+            StopCoroutine(hitCor);
+        }
     }
 
     public void OnDeFreeze()
     {
-        StartCoroutine(WaitAfterPowerForHitCor());
+        hitCor = StartCoroutine(WaitAfterPowerForHitCor());
     }
 
     /// <summary>
-    /// Gives a second of grace after a power ends before hits count again.
+    /// Gives a second of grace after a power ends before hits count again; a power that starts
+    /// within it stops it.
     /// </summary>
     IEnumerator WaitAfterPowerForHitCor()
     {

@@ -175,6 +175,11 @@ public class EditPanel : MonoBehaviour
         PlayDemo.tryAgainEvent -= TurnMeFalse;
         EndGame.endGameEvent -= Unsubscribe;
     }
+
+    private void OnDestroy()
+    {
+        Unsubscribe();
+    }
     #endregion
 
     /// <summary>

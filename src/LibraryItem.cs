@@ -79,7 +79,8 @@ public class LibraryItem : MonoBehaviour
 
     /// <summary>
     /// The label refresh waits one second after an ad event, so the count is read after the reward
-    /// has been applied rather than at the moment the event fires.
+    /// has been applied rather than at the moment the event fires. The power manager runs it, since
+    /// the item is inactive while the library panel is closed.
     /// </summary>
     IEnumerator WaitAsecBeforeUpdating()
     {
@@ -89,6 +90,6 @@ public class LibraryItem : MonoBehaviour
 
     private void UpdateTimeCapsuleWhenEvent()
     {
-        StartCoroutine(WaitAsecBeforeUpdating());
+        pm.StartCoroutine(WaitAsecBeforeUpdating());
     }
 }

@@ -80,6 +80,7 @@ public class MovePrefab : MonoBehaviour
     public void OnDestroy()
     {
         PlayDemo.playEvent -= SetSelected;
+        EndGame.endGameEvent -= UnsubMe;
     }
     IEnumerator CorMovePref()
     {
@@ -128,6 +129,7 @@ public class MovePrefab : MonoBehaviour
             prefPiece.DeselectedMaterial();
         }
         selectedPref = null;
+        selectedTr = null;
         prefPiece = null;
     }
 
@@ -243,8 +245,11 @@ public class MovePrefab : MonoBehaviour
 
         if (selectedPref != null)
         {
-            // The original material is restored before the piece is hidden, so the piece does not
-            // reappear still highlighted.
+            // Every move, turn and resize of the piece stops first. The original material is
+            // restored before the piece is hidden, so the piece does not reappear still highlighted.
+            StopAllmyCor();
+            StopTurnByButton();
+            StopChangingSize();
             prefPiece.SetOldMatWhenMadeInactive();
             
            

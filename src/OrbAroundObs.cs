@@ -56,7 +56,7 @@ public class OrbAroundObs : BaseObs
         myCor = StartCoroutine(RevolveMe());
     }
 
-    private void SetHowToRot()
+    protected void SetHowToRot()
     {
         if (clockWise)
         {

@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Orbiting obstacle whose direction can be reversed with TurnMe; TryAgain restores both rotation
-/// and position, since RotateAround changes both.
+/// Orbiting obstacle whose direction can be reversed with TurnMe; TryAgain restores the direction,
+/// and both rotation and position, since RotateAround changes both.
 /// </summary>
 public class OrbPartiallyArObs : OrbAroundObs {
 
@@ -49,6 +49,7 @@ public class OrbPartiallyArObs : OrbAroundObs {
 	public override void TryAgain ()
 	{
 		base.TryAgain ();
+		SetHowToRot ();
 		toRotObjTr.rotation = myRotStart;
 		toRotObjTr.position = toRotStartpos;
 	}

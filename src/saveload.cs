@@ -76,9 +76,10 @@ public class SaveLoad : MonoBehaviour {
     public void LoadData() {
         if (File.Exists(Application.persistentDataPath + mySavePath)) {
             BinaryFormatter bf = new BinaryFormatter();
-            FileStream file = File.Open(Application.persistentDataPath + mySavePath, FileMode.Open);
-            SaveController data = (SaveController)bf.Deserialize(file);
-            file.Close();
+            SaveController data;
+            using (FileStream file = File.Open(Application.persistentDataPath + mySavePath, FileMode.Open)) {
+                data = (SaveController)bf.Deserialize(file);
+            }
 
             powerPauze = data.PowerPauze;
             powerTryOut = data.PowerTryOut;

@@ -49,6 +49,9 @@ public class BuildingTests : Play
         Assert.Single(Object.FindObjectsOfType<TimeCapsule>());
         Assert.Equal("0", Text("LimitedCount"));
         Assert.Equal(0, SaveLoad.sl.TimeCapsuleCount);
+
+        Run("tap Library", "tap Options", "tap RewardsOpen", "tap PowerAd", "wait 1", "tap Library");
+        Assert.Equal("3", Text("LimitedCount"));
     }
 
     [Fact]

@@ -80,6 +80,9 @@ public class LevelObjectTests : Play
         Run("tap Play", "wait 0.5", "begin Prism Border", "wait 0.5");
 
         Near(new Vector3(23, 10, 0), At("OrbPartialArm"), 0.3f);
+
+        Run("tap TryAgain", "tap Play", "wait 1");
+        Turned(20, -50, At("OrbPartialArm"));
     }
 
     [Fact]

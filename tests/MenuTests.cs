@@ -160,6 +160,21 @@ public class MenuTests : Play
         Assert.Equal(5, SaveLoad.sl.PowerPauze);
     }
 
+    [Theory]
+    [InlineData("PowerAd", "PowerReward")]
+    [InlineData("AdFree", "AdAdReward")]
+    public void EachRewardAdRequestWaitsItsOwnFiveSeconds(string button, string placement)
+    {
+        Run("tap Rewards");
+        for (int i = 0; i < 2; i++)
+        {
+            Run("ad unready " + placement, "tap " + button, "wait 3", "ad ready " + placement, "wait 0.1");
+        }
+        Run("ad unready " + placement, "tap " + button, "wait 1", "tap " + button, "wait 5.5", "ad ready " + placement, "wait 0.1");
+
+        Assert.Equal(2, Printed.Split("Ad shows: " + placement).Length - 1);
+    }
+
     [Fact]
     public void AdFreeAdPutsTheNextForcedAdTwelveMinutesAway()
     {
