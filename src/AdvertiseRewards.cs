@@ -33,11 +33,9 @@ public class AdvertiseRewards : AdvertiseOrigin
 
     //Power
     private float powerTimerMax = 5f;
-    private Coroutine myPowerCor;
 
     //AdAd
     private float adAdTimerMax = 5f;
-    private Coroutine myAdAdCor;
     private int minutesRewardAdAd = 12;
 
     //Mandatory
@@ -193,8 +191,8 @@ public class AdvertiseRewards : AdvertiseOrigin
 
     public void ShowPowerRewardAd()
     {
-        // Each call starts a new wait, and myPowerCor keeps only the latest one.
-        myPowerCor = StartCoroutine(WaitingForPowerRewardAd());
+        // Each call starts a new wait.
+        StartCoroutine(WaitingForPowerRewardAd());
     }
 
     IEnumerator WaitingForPowerRewardAd()
@@ -265,7 +263,7 @@ public class AdvertiseRewards : AdvertiseOrigin
 
     public void ShowAdAdReward()
     {
-        myAdAdCor = StartCoroutine(WaitingForAdAdRewardAd());
+        StartCoroutine(WaitingForAdAdRewardAd());
     }
 
     IEnumerator WaitingForAdAdRewardAd()

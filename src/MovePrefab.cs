@@ -79,8 +79,7 @@ public class MovePrefab : MonoBehaviour
     }
     public void OnDestroy()
     {
-        PlayDemo.playEvent -= SetSelected;
-        EndGame.endGameEvent -= UnsubMe;
+        UnsubMe();
     }
     IEnumerator CorMovePref()
     {
