@@ -139,7 +139,7 @@ public class AdvertiseRewards : AdvertiseOrigin
     /// Whole hours left, never negative. For example, 5.6 hours elapsed rounds to 6, which gives
     /// 18.
     /// </summary>
-    public float GetTimemNextDailyInHours()
+    public float GetTimeNextDailyInHours()
     {
         timePassedSinceLastDaily = DateTime.Now.Subtract(dateSinceLastDaily);
         nextDailyIn = (float)Math.Round(timePassedSinceLastDaily.TotalHours);

@@ -49,7 +49,7 @@ public class MoveIdentify : MonoBehaviour
     private bool bigger;
     private bool smaller;
     private bool check;
-    private float distandceOld;
+    private float distanceOld;
     private float distanceNew;
 
     private float distanceDiff;
@@ -106,7 +106,7 @@ public class MoveIdentify : MonoBehaviour
                     if (!check)
                     {
                         check = true;
-                        myCor = StartCoroutine(DoWhat());
+                        myCor = StartCoroutine(SamplePinchDistance());
                     }
                 }
             }
@@ -118,28 +118,28 @@ public class MoveIdentify : MonoBehaviour
     /// 300 px to 260 px sets smaller with distanceDiff 40, and going from 260 px to 300 px sets
     /// bigger with distanceDiff 40. An unchanged distance counts as smaller with a diff of 0.
     /// </summary>
-    IEnumerator DoWhat()
+    IEnumerator SamplePinchDistance()
     {
 
         while (Input.touchCount == 2)
         {
-            distandceOld = Vector2.Distance(startPos, startPos2);
+            distanceOld = Vector2.Distance(startPos, startPos2);
             yield return new WaitForSeconds(0.2f);
             distanceNew = Vector2.Distance(startPos, startPos2);
 
             // startPos and startPos2 are updated by FasesPhase between samples; the sampler only
             // reads them.
-            if (distanceNew <= distandceOld)
+            if (distanceNew <= distanceOld)
             {
                 bigger = false;
                 smaller = true;
-                distanceDiff = distandceOld - distanceNew;
+                distanceDiff = distanceOld - distanceNew;
             }
             else
             {
                 smaller = false;
                 bigger = true;
-                distanceDiff = distanceNew - distandceOld;
+                distanceDiff = distanceNew - distanceOld;
             }
         }
         check = false;
@@ -347,7 +347,7 @@ public class MoveIdentify : MonoBehaviour
         move = false;
     }
 
-    public void TryAGain()
+    public void TryAgain()
     {
         move = true;
         SetMode(true);
@@ -374,7 +374,7 @@ public class MoveIdentify : MonoBehaviour
     private void SubscribeMe()
     {
         PlayDemo.playEvent += PlayTime;
-        PlayDemo.tryAgainEvent += TryAGain;
+        PlayDemo.tryAgainEvent += TryAgain;
         PowerManager.powerPauzeEvent += PauzePower;
         PowerManager.powerPauzeOverEvent += PauzePowerOver;
         EndGame.endGameEvent += EndOfGame;
@@ -382,7 +382,7 @@ public class MoveIdentify : MonoBehaviour
     private void UnSubscribeMe()
     {
         PlayDemo.playEvent -= PlayTime;
-        PlayDemo.tryAgainEvent -= TryAGain;
+        PlayDemo.tryAgainEvent -= TryAgain;
         PowerManager.powerPauzeEvent -= PauzePower;
         PowerManager.powerPauzeOverEvent -= PauzePowerOver;
         EndGame.endGameEvent -= EndOfGame;

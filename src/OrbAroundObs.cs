@@ -27,7 +27,7 @@ public class OrbAroundObs : BaseObs
 
 
     public bool clockWise;
-    protected Vector3 hoWToRot;
+    protected Vector3 howToRot;
     protected override void Start()
     {
         base.Start();
@@ -43,7 +43,7 @@ public class OrbAroundObs : BaseObs
     {
         while (revolveMe)
         {
-            toRotObjTr.RotateAround(goAroundPos, hoWToRot, Time.deltaTime * speed);
+            toRotObjTr.RotateAround(goAroundPos, howToRot, Time.deltaTime * speed);
             yield return null;
         }
     }
@@ -60,12 +60,12 @@ public class OrbAroundObs : BaseObs
     {
         if (clockWise)
         {
-            hoWToRot = myBack;
+            howToRot = myBack;
 
         }
         else
         {
-            hoWToRot = myOtherBack;
+            howToRot = myOtherBack;
 
         }
     }

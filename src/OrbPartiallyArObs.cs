@@ -20,7 +20,7 @@ public class OrbPartiallyArObs : OrbAroundObs {
 	public override IEnumerator RevolveMe ()
 	{
 		while(revolveMe){
-			toRotObjTr.RotateAround (goAroundPos, hoWToRot, Time.deltaTime * speed);
+			toRotObjTr.RotateAround (goAroundPos, howToRot, Time.deltaTime * speed);
 			yield return null;
 		}
 	}
@@ -28,7 +28,7 @@ public class OrbPartiallyArObs : OrbAroundObs {
 	public void TurnMe(){
 		// Negating the axis reverses the orbit direction and takes effect on the next frame of the
 		// running coroutine.
-		hoWToRot *= -1;
+		howToRot *= -1;
 	}
 
 

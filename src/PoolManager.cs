@@ -142,8 +142,8 @@ public class PoolManager : MonoBehaviour {
 		}
 	}
 
-	public GameObject GetGameobjectFromPool(string enemyName){
-		foreach(GameObject current in dictPool[enemyName]){
+	public GameObject GetGameobjectFromPool(string poolKey){
+		foreach(GameObject current in dictPool[poolKey]){
 			// Any inactive object counts as free, so callers have to deactivate an object to
 			// return it to the pool and activate it after taking it.
 			if(!current.activeInHierarchy){
@@ -152,9 +152,9 @@ public class PoolManager : MonoBehaviour {
 		}
 		// When every pooled object is in use, a new one is made inactive and kept in the pool; the
 		// caller has to activate it.
-		dummy = Instantiate(dictPrefab[enemyName]);
+		dummy = Instantiate(dictPrefab[poolKey]);
 		dummy.SetActive (false);
-		dictPool [enemyName].Add (dummy);
+		dictPool [poolKey].Add (dummy);
 		return dummy;
 	}
 }

@@ -14,7 +14,7 @@ public class RevolveObs : BaseObs {
 	protected Vector3 myBack = new Vector3(0, 0, -1);
 	protected Vector3 myOtherBack = new Vector3(0, 0, 1);
 	private int rand;
-	protected Vector3 hoWToRot;
+	protected Vector3 howToRot;
 	public bool clockWise;
 	private Quaternion myStartRot;
 

@@ -119,7 +119,7 @@ public class RewardPanel : MonoBehaviour
         {
             dailyBtn.SetActive(false);
             nextDailyIn.gameObject.SetActive(true);
-            nextDailyIn.text = "+- " + adRew.GetTimemNextDailyInHours().ToString() + " hour(s)";
+            nextDailyIn.text = "+- " + adRew.GetTimeNextDailyInHours().ToString() + " hour(s)";
         }
     }
 
