@@ -70,12 +70,12 @@ public class AdvertiseRewards : AdvertiseOrigin
     {
         if (adRew == null)
         {
-            DontDestroyOnLoad(this.gameObject);
+            DontDestroyOnLoad(gameObject);
             adRew = this;
         }
         else
         {
-            Destroy(this.gameObject);
+            Destroy(gameObject);
         }
 
         // Reads other singletons in Awake, so SaveLoad and LevelManager must have set their
@@ -211,10 +211,9 @@ public class AdvertiseRewards : AdvertiseOrigin
             yield return null;
         }
 
-        ShowAdPlacementContent adP = null;
         // The cast yields null for a placement that isn't a show-ad placement, and then nothing is
         // shown.
-        adP = Monetization.GetPlacementContent(adRewardPowerId) as ShowAdPlacementContent;
+        ShowAdPlacementContent adP = Monetization.GetPlacementContent(adRewardPowerId) as ShowAdPlacementContent;
 
         if (adP != null)
         {
@@ -280,8 +279,7 @@ public class AdvertiseRewards : AdvertiseOrigin
             yield return null;
         }
 
-        ShowAdPlacementContent adP = null;
-        adP = Monetization.GetPlacementContent(adAdRewardId) as ShowAdPlacementContent;
+        ShowAdPlacementContent adP = Monetization.GetPlacementContent(adAdRewardId) as ShowAdPlacementContent;
 
         if (adP != null)
         {
@@ -412,8 +410,7 @@ public class AdvertiseRewards : AdvertiseOrigin
             yield return new WaitForSeconds(0.25f);
         }
 
-        ShowAdPlacementContent adP = null;
-        adP = Monetization.GetPlacementContent(adMandatoryId) as ShowAdPlacementContent;
+        ShowAdPlacementContent adP = Monetization.GetPlacementContent(adMandatoryId) as ShowAdPlacementContent;
 
         if (adP != null)
         {

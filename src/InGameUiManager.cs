@@ -126,25 +126,21 @@ public class InGameUiManager : MonoBehaviour
     }
     void SubscribeMe()
     {
-        PlayDemo.playEvent += new PlayDemo.playDelegate(PlayTime);
-        PlayDemo.tryAgainEvent += new PlayDemo.tryAgainDelegate(BuildTime);
-        PowerManager.powerPauzeEvent += new PowerManager.powerPauzeDelegate(PowerPauze);
-        PowerManager.powerPauzeOverEvent += new PowerManager.powerPauzeOverDelegate(PlayTime);
-        BallMech.LoseGameEvent += new BallMech.loseGameDelegate(Ilost);
-        EndGame.endGameEvent += new EndGame.endGameDelegate(EndGameUI);
+        PlayDemo.playEvent += PlayTime;
+        PlayDemo.tryAgainEvent += BuildTime;
+        PowerManager.powerPauzeEvent += PowerPauze;
+        PowerManager.powerPauzeOverEvent += PlayTime;
+        BallMech.LoseGameEvent += Ilost;
+        EndGame.endGameEvent += EndGameUI;
     }
 
-    /// <summary>
-    /// A fresh delegate instance still removes the earlier one because C# delegates compare equal
-    /// by target and method.
-    /// </summary>
     void UnSubscribeMe()
     {
-        PlayDemo.playEvent -= new PlayDemo.playDelegate(PlayTime);
-        PlayDemo.tryAgainEvent -= new PlayDemo.tryAgainDelegate(BuildTime);
-        PowerManager.powerPauzeEvent -= new PowerManager.powerPauzeDelegate(PowerPauze);
-        PowerManager.powerPauzeOverEvent -= new PowerManager.powerPauzeOverDelegate(PlayTime);
-        BallMech.LoseGameEvent -= new BallMech.loseGameDelegate(Ilost);
-        EndGame.endGameEvent -= new EndGame.endGameDelegate(EndGameUI);
+        PlayDemo.playEvent -= PlayTime;
+        PlayDemo.tryAgainEvent -= BuildTime;
+        PowerManager.powerPauzeEvent -= PowerPauze;
+        PowerManager.powerPauzeOverEvent -= PlayTime;
+        BallMech.LoseGameEvent -= Ilost;
+        EndGame.endGameEvent -= EndGameUI;
     }
 }

@@ -40,7 +40,7 @@ public class LevelManager : MonoBehaviour
         // scene, destroys itself so a single list is kept.
         if (lm == null)
         {
-            DontDestroyOnLoad(this.gameObject);
+            DontDestroyOnLoad(gameObject);
             lm = this;
         }
         else
@@ -57,7 +57,7 @@ public class LevelManager : MonoBehaviour
         if (sl.MyLevelList != null && sl.MyLevelList.Count > 5)
         {
 
-            this.myLevelList = sl.MyLevelList;
+            myLevelList = sl.MyLevelList;
         }
 
         // Needs at least 45 entries in whichever list is in use, or this index throws.

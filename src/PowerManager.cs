@@ -145,7 +145,7 @@ public class PowerManager : MonoBehaviour {
     public Text powerPauzeTxt;
     public Text powerFreezeTxt;
     public void PowerPauzeStart() {
-        if (powerPauzeEvent != null && !powerPauzeBool && !powerBallFreeze && powerPauze > 0 && powerPauze > 0) {
+        if (powerPauzeEvent != null && !powerPauzeBool && !powerBallFreeze && powerPauze > 0) {
             powerPauzeEvent();
             timepauzeBg.SetActive(true);
             backToPlayBtn.SetActive(true);

@@ -41,7 +41,7 @@ public class StartMenu : MonoBehaviour
     /// </summary>
     private void OnDestroy()
     {
-        AdvertiseRewards.DailyAdEvent -= new AdvertiseRewards.DailyAdDelegate(SetRewardBtn);
+        AdvertiseRewards.DailyAdEvent -= SetRewardBtn;
     }
 
     // Use this for initialization
@@ -49,7 +49,7 @@ public class StartMenu : MonoBehaviour
     {
         // Subscribes before the direct SetRewardBtn call. The event covers later changes and the
         // call covers the current state.
-        AdvertiseRewards.DailyAdEvent += new AdvertiseRewards.DailyAdDelegate(SetRewardBtn);
+        AdvertiseRewards.DailyAdEvent += SetRewardBtn;
         SetMyData();
         // Applies the saved quality. If none of the three flags is set, neither the quality level
         // nor the text changes.

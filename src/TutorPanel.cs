@@ -47,7 +47,6 @@ public class TutorPanel : MonoBehaviour {
     #endregion
 
 	void Start () {
-        activeList = new List<Sprite>();
         activeList = EnList;
         WhatList(1);
 	}
