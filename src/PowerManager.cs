@@ -195,12 +195,6 @@ public class PowerManager : MonoBehaviour {
     #endregion
 
     #region PowerTryOut
-    public int PowerTryOut1 {
-        get {
-            return powerTryOut;
-        }
-    }
-
     public int PowerFreeze {
         get {
             return powerFreeze;
