@@ -200,17 +200,13 @@ public class BallMech : MonoBehaviour
     void PowerPauzeDate()
     {
         healthImg.gameObject.SetActive(false);
-        canIbeHit = false;
-        if (hitCor != null)
-        {
-            StopCoroutine(hitCor);
-        }
+        OnFreeze();
     }
 
     void PowerPauzeOverDate()
     {
         healthImg.gameObject.SetActive(true);
-        hitCor = StartCoroutine(WaitAfterPowerForHitCor());
+        OnDeFreeze();
     }
 
     public void OnFreeze()
